@@ -1,0 +1,24 @@
+using Norlebex.TelviTro.CalbeTec.UserInterface.Infrastructure;
+using Norlebex.General.IoC;
+
+namespace Norlebex.TelviTro.CalbeTec.Launcher.Connectors.UserInterface.Infrastructure
+{
+    /// <summary>
+    /// Gives the user-interface module resolution from the shared root container.
+    /// </summary>
+    public class Container : IContainer
+    {
+        private readonly IDependencyInjectionContainer _container;
+
+        public Container(IDependencyInjectionContainer container)
+        {
+            _container = container;
+        }
+
+
+        public T Resolve<T>()
+        {
+            return _container.Resolve<T>();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+namespace Norlebex.General.Presentation.Validation
+{
+    using System.Diagnostics.CodeAnalysis;
+
+    /// <summary>
+    /// Validate if want to determine whether a string is the string empty ("") or null reference.
+    /// </summary>
+    public class RequiredAttribute : ValidatorBase
+    {
+        /// <summary>
+        /// Check string and its empty or null if not return Error.
+        /// </summary>
+        /// <param name="name">Field name</param>
+        /// <param name="value">Field value</param>
+        /// <returns>Result</returns>
+        [SuppressMessage("Microsoft.Globalization", "CA1304:SpecifyCultureInfo", MessageId = "System.Int32.ToString(System.String)", Justification = "Doesn't make sense here.")]
+        public override string Validate(string name, object value)
+        {
+            // The direct cast throws for a non-string property value; null passes and is reported
+            // as missing.
+            var stringValue = (string)value;
+            if (string.IsNullOrEmpty(stringValue))
+            {
+                return "Required;" + name;
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.About
+{
+    public interface IAboutViewController
+    {
+        /// <summary>
+        /// Displays the About view when asked.
+        /// </summary>
+        void ShowAboutView();
+    }
+}
