@@ -6,7 +6,7 @@ namespace Norlebex.General.Logging.LogWriters
     /// <summary>
     /// Formats <see cref="LogEventArgs"/> and writes the log entry representation into the Windows Event Log
     /// </summary>
-    public class EventLogWriter : ILogWriter
+    public class EventLogWriter : ILogWriter, IDisposable
     {
         #region Fields
 

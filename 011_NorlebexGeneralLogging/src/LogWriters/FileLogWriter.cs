@@ -7,7 +7,7 @@ namespace Norlebex.General.Logging.LogWriters
     /// <summary>
     /// Formats <see cref="LogEventArgs"/> and writes the log entry representation into a file
     /// </summary>
-    public class FileLogWriter : ILogWriter
+    public class FileLogWriter : ILogWriter, IDisposable
     {
         #region Fields
 

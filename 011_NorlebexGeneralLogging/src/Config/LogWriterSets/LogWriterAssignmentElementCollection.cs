@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Norlebex.General.Logging.Common;
+using Norlebex.General.Core.Collections;
 using System.Configuration;
 
 namespace Norlebex.General.Logging.Config.LogWriterSets

@@ -1,0 +1,7 @@
+namespace Norlebex.General.Logging
+{
+    public interface ILogFolderProvider
+    {
+        string LogFolder { get; }
+    }
+}

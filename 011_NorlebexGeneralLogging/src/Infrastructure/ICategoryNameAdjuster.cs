@@ -1,0 +1,7 @@
+namespace Norlebex.General.Logging.Infrastructure
+{
+    public interface ICategoryNameAdjuster
+    {
+        string AdjustCategoryName(string categoryName);
+    }
+}

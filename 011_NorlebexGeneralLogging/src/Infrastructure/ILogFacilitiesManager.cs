@@ -1,0 +1,9 @@
+using Norlebex.General.Logging.LogWriters;
+
+namespace Norlebex.General.Logging.Infrastructure
+{
+    public interface ILogFacilitiesManager
+    {
+        INamedLogWriter ResolveNamedLogWriter(string categoryName);
+    }
+}

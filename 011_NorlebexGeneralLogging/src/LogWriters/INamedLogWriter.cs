@@ -1,0 +1,7 @@
+namespace Norlebex.General.Logging.LogWriters
+{
+    public interface INamedLogWriter : ISeverityBasedLogWriter
+    {
+        string Category { get; }
+    }
+}
