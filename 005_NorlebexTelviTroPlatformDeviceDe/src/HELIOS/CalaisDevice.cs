@@ -1,3 +1,4 @@
+using Norlebex.TelviTro.Platform.Device.Devices.Common;
 using Norlebex.TelviTro.Platform.Device.Interface.Classes;
 using Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID;
 

@@ -1,3 +1,4 @@
+using Norlebex.TelviTro.Platform.Device.Devices.Common;
 using System;
 using System.Linq;
 using Norlebex.TelviTro.Platform.Device.Interface.Classes;

@@ -1,0 +1,8 @@
+namespace Norlebex.TelviTro.Platform.Device.Interface.Classes
+{
+    public enum SetShipModedFailure
+    {
+        shipModeNone,
+        shipModeRefused
+    }
+}
