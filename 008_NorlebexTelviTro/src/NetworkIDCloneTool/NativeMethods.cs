@@ -15,6 +15,14 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool
         /// separate instances of the tool can signal each other.
         /// </summary>
         public static readonly int WM_SHOWME = RegisterWindowMessage("WM_SHOWME");
+
+        /// <summary>
+        /// An explicit static constructor runs the registration at the first use of a member, not
+        /// earlier, so a start without user32 only fails where the message is needed.
+        /// </summary>
+        static NativeMethods()
+        {
+        }
         [DllImport("user32")]
         public static extern bool PostMessage(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam);
         [DllImport("user32")]

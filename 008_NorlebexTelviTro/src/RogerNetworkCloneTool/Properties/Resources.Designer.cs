@@ -46,5 +46,32 @@ namespace Norlebex.TelviTro.RogerNetworkCloneTool.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Roger Network ID Clone Tool.
+        /// </summary>
+        internal static string MainFormTitle {
+            get {
+                return ResourceManager.GetString("MainFormTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Read network ID.
+        /// </summary>
+        internal static string ReadButtonText {
+            get {
+                return ResourceManager.GetString("ReadButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Write network ID.
+        /// </summary>
+        internal static string WriteButtonText {
+            get {
+                return ResourceManager.GetString("WriteButtonText", resourceCulture);
+            }
+        }
     }
 }
