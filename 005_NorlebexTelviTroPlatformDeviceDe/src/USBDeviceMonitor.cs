@@ -23,6 +23,7 @@ namespace Norlebex.TelviTro.Platform.Device.Devices
         /// </summary>
         private static readonly Dictionary<ushort, Func<HidDevice, IElrotoDevice>> DeviceClasses = new Dictionary<ushort, Func<HidDevice, IElrotoDevice>>
         {
+            { 0x0100, h => new HeliosBootloaderDevice(h) },
             { 0x0101, h => new RogerOn3(h) },
             { 0x0102, h => new RogerSelect3(h) },
             { 0x0103, h => new RogerTableMic3(h) },

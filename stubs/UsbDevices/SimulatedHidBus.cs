@@ -59,7 +59,7 @@ namespace Norlebex.TelviTro.Platform.Stubs
             string file;
             lock (Lock) file = InfoSets[infoSet][index];
             var device = Load(file);
-            return string.Format(@"\\?\hid#vid_{0:x4}&pid_{1:x4}#{2}#{{{3}}}", Hex(device, "vendorId"), Hex(device, "productId"), file, HidGuid);
+            return string.Format(@"\\?\hid#vid_{0:x4}&pid_{1:x4}#{2}#{{{3}}}", Hex(device, "vendorId"), ProductId(device), file, HidGuid);
         }
 
         public static string GetDescription(IntPtr infoSet, int index)
@@ -118,7 +118,7 @@ namespace Norlebex.TelviTro.Platform.Stubs
 
         public static ushort GetProductId(IntPtr handle)
         {
-            return Hex(Load(Device(handle).File), "productId");
+            return ProductId(Load(Device(handle).File));
         }
 
         public static bool GetString(IntPtr handle, string key, byte[] buffer)
@@ -165,10 +165,25 @@ namespace Norlebex.TelviTro.Platform.Stubs
         // answer [report ID][command][status][payload]; status 0 is success.
         private const byte GetAccessoryInfo = 0x01, ReadData = 0x02, WriteData = 0x03, Reboot = 0x04, Ping = 0x05, StopSynchro = 0x06, SetShipMode = 0x07;
 
+        // The Helios bootloader's framing, as HeliosBootloaderCommandsImpl (006) defines it: the same
+        // layout with report ID 1. A device rebooted into its bootloader shows bootloader product ID 0100.
+        private const byte GetVersion = 0x10, BootloaderReboot = 0x11, ReadChecksum = 0x12, StartDownload = 0x13, DataBlock = 0x14, EndDownload = 0x15;
+        private const ushort BootloaderProductId = 0x0100;
+        private static readonly Dictionary<string, byte[]> Downloads = new Dictionary<string, byte[]>();
+
+        private static ushort ProductId(Dictionary<string, string> device)
+        {
+            return Value(device, "mode") == "bootloader" ? BootloaderProductId : Hex(device, "productId");
+        }
+
         private static byte[] Answer(string file, byte[] report)
         {
             var device = Load(file);
             var command = report[1];
+            if (Value(device, "mode") == "bootloader")
+            {
+                return AnswerAsBootloader(file, device, report);
+            }
             var payload = new List<byte>();
             byte status = 0;
             switch (command)
@@ -207,6 +222,10 @@ namespace Norlebex.TelviTro.Platform.Stubs
                     Store(file, "item." + written.Index, written.StringValue);
                     break;
                 case Reboot:
+                    if (report[2] == 2 || report[2] == 3)
+                    {
+                        Store(file, "mode", "bootloader");
+                    }
                     lock (Lock) OfflineUntil[file] = DateTime.UtcNow + RebootTime;
                     break;
                 case Ping:
@@ -220,6 +239,70 @@ namespace Norlebex.TelviTro.Platform.Stubs
                     break;
             }
             return new byte[] { 0, command, status }.Concat(payload).ToArray();
+        }
+
+        private static byte[] AnswerAsBootloader(string file, Dictionary<string, string> device, byte[] report)
+        {
+            var command = report[1];
+            var payload = new List<byte>();
+            byte status = 0;
+            byte[] download;
+            lock (Lock) Downloads.TryGetValue(file, out download);
+            switch (command)
+            {
+                case GetVersion:
+                    var firmware = uint.Parse(Value(device, "item.2052"));
+                    payload.AddRange(new[] { (byte)(firmware >> 24), (byte)(firmware >> 16), (byte)firmware });
+                    payload.AddRange(BitConverter.GetBytes((uint)ushort.Parse(Value(device, "deviceType"))));
+                    payload.AddRange(BitConverter.GetBytes(uint.Parse(Value(device, "internalId"))));
+                    break;
+                case BootloaderReboot:
+                    if (report[2] == 0)
+                    {
+                        Store(file, "mode", "application");
+                    }
+                    lock (Lock) OfflineUntil[file] = DateTime.UtcNow + RebootTime;
+                    break;
+                case ReadChecksum:
+                    var start = (int)BitConverter.ToUInt32(report, 2);
+                    payload.AddRange(BitConverter.GetBytes(Sum((download ?? new byte[15]).Skip(15 + start).Take((int)BitConverter.ToUInt32(report, 6)))));
+                    break;
+                case StartDownload:
+                    // Kept: device type (4), version (3), length (4), checksum (4), then the data.
+                    if (BitConverter.ToUInt32(report, 2) != ushort.Parse(Value(device, "deviceType")))
+                    {
+                        status = 1;
+                        break;
+                    }
+                    lock (Lock) Downloads[file] = report.Skip(2).Take(15).Concat(new byte[BitConverter.ToInt32(report, 9)]).ToArray();
+                    break;
+                case DataBlock:
+                    if (download == null)
+                    {
+                        status = 1;
+                        break;
+                    }
+                    Array.Copy(report, 7, download, 15 + BitConverter.ToInt32(report, 2), report[6]);
+                    break;
+                case EndDownload:
+                    if (download == null || Sum(download.Skip(15)) != BitConverter.ToUInt32(download, 11))
+                    {
+                        status = 2;
+                        break;
+                    }
+                    Store(file, "item.2052", ((uint)download[4] << 24 | (uint)download[5] << 16 | download[6]).ToString());
+                    Store(file, "version", string.Format("{0}.{1}.{2}.0", download[4], download[5], download[6]));
+                    break;
+                default:
+                    status = 0xFF;
+                    break;
+            }
+            return new byte[] { 1, command, status }.Concat(payload).ToArray();
+        }
+
+        private static uint Sum(IEnumerable<byte> data)
+        {
+            return data.Aggregate(0u, (sum, b) => sum + b);
         }
 
         private static bool IsOnline(string file)

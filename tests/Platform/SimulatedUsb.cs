@@ -21,7 +21,7 @@ namespace Norlebex.Tests.Platform
         /// <summary>
         /// Plugs a Roger device; product 0101 is a Roger On 3, 0102 a Roger Select 3.
         /// </summary>
-        public string Plug(string name, uint internalId, string productId = "0101", string vendorId = "2c4e", ushort deviceType = 1234, string firmware = "67174400", string networkId = "4242")
+        public string Plug(string name, uint internalId, string productId = "0101", string vendorId = "2c4e", ushort deviceType = 1234, uint firmware = 0x04010000, string networkId = "4242")
         {
             var file = Path.Combine(Folder, name);
             File.WriteAllLines(file, new[]

@@ -1,0 +1,7 @@
+namespace Norlebex.TelviTro.Platform.Tasks.Infrastructure
+{
+    public interface IContainer
+    {
+        T Resolve<T>();
+    }
+}
