@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-namespace Norlebex.General.IoC
+namespace Norlebex.General.IoC.Validation
 {
     internal static class NullGuardExtension
     {

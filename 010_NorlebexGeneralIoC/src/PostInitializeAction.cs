@@ -1,4 +1,5 @@
 using System;
+using Norlebex.General.IoC.Validation;
 
 namespace Norlebex.General.IoC
 {
