@@ -6,11 +6,11 @@ using System.Windows.Data;
 namespace Norlebex.General.Presentation.ValueConverters
 {
     /// <summary>
-    /// Wraps IsInListsToBoolConverter and maps true to Visible and false to Collapsed.
+    /// Wraps IsInEeachListToBoolConverter and maps true to Visible and false to Collapsed.
     /// </summary>
     public sealed class IsInListsToVisibilityConverter : ValueConverterMarkupExtensionBase, IMultiValueConverter
     {
-        private readonly IsInListsToBoolConverter _isInListsToBoolConverter = new IsInListsToBoolConverter();
+        private readonly IsInEeachListToBoolConverter _isInListsToBoolConverter = new IsInEeachListToBoolConverter();
 
         /// <summary>
         /// Forwards to the wrapped converter, so the inversion happens before the mapping to

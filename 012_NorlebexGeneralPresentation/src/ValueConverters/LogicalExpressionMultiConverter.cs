@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using Norlebex.General.Presentation.ValueConverters.ExpressionConverter;
+using Expression = Norlebex.General.Presentation.ValueConverters.ExpressionConverter.Expression;
 
 namespace Norlebex.General.Presentation.ValueConverters
 {

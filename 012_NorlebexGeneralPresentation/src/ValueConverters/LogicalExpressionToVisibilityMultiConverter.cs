@@ -26,7 +26,7 @@ namespace Norlebex.General.Presentation.ValueConverters
             // DependencyProperty.UnsetValue, which is then passed on to the visibility converter.
             object exprConverted = exprConverter.Convert(values, typeof(bool), parameter, culture);
 
-            var boolToVisConverter = new BoolToVisibilityConverter();
+            var boolToVisConverter = new System.Windows.Controls.BooleanToVisibilityConverter();
             return boolToVisConverter.Convert(exprConverted, targetType, parameter, culture);
         }
 

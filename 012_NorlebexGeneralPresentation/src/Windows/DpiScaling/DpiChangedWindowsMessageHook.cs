@@ -1,7 +1,6 @@
 using System;
 using Norlebex.General.Presentation.Interop;
 using Norlebex.General.Presentation.Win32;
-using Norlebex.General.Presentation.Windows.WindowChrome;
 using Norlebex.General.Core;
 
 namespace Norlebex.General.Presentation.Windows.DpiScaling

@@ -1,0 +1,12 @@
+namespace Norlebex.General.Presentation.Commands
+{
+    /// <summary>
+    /// A command with a typed parameter.
+    /// </summary>
+    public interface ICommand<in T> : System.Windows.Input.ICommand
+    {
+        bool CanExecute(T parameter);
+
+        void Execute(T parameter);
+    }
+}

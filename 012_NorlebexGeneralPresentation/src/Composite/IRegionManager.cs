@@ -1,0 +1,9 @@
+namespace Norlebex.General.Presentation.Composite
+{
+    public interface IRegionManager
+    {
+        IRegionCollection Regions { get; }
+
+        IRegionManager CreateRegionManager();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norlebex.General.Presentation.Threading.Tasks
+{
+    public interface IInternalTaskUpdate : ITaskUpdate
+    {
+        void RaisePercentageFinishedChanged();
+    }
+}

@@ -1,0 +1,13 @@
+namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
+{
+    public enum OperandType
+    {
+        Add,
+        Sub,
+        Mul,
+        Div,
+        LogicalAnd,
+        LogicalOr,
+        LogicalNot
+    }
+}

@@ -1,0 +1,8 @@
+namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
+{
+    public enum ParenthesisType
+    {
+        Open,
+        Close
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norlebex.General.Presentation.Windows.DesktopWindowManager
+{
+    public interface IDwmApiProvider
+    {
+        IDwmApi GetApi();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norlebex.General.Presentation.Workflows
+{
+    public interface IChildWorkflowFactory : IWorkflowFactory
+    {
+        IChildWorkflowContext CreateChildWorkflowContext();
+    }
+}
