@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
-using Norlebex.Chinook.UiFramework.Logging;
 using Norlebex.General.Core.Logging;
 using IThread = Norlebex.TelviTro.CalbeTec.ApplicationServices.Common.IThread;
 

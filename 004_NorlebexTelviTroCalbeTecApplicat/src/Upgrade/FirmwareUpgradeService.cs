@@ -1,5 +1,4 @@
 using Norlebex.TelviTro.CalbeTec.ApplicationServices.Common;
-using Norlebex.TelviTro.Platform.Globals;
 using Norlebex.TelviTro.Platform.Tasks.Device;
 using System;
 using System.Threading.Tasks;

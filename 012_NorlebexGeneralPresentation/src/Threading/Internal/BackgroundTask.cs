@@ -51,8 +51,9 @@ namespace Norlebex.General.Presentation.Threading.Internal
 
             // This uses asynchronous delegate invocation (BeginInvoke) on a thread-pool thread,
             // which the .NET Framework supports but .NET Core does not. The task itself is passed
-            // as the state object.
-            _asyncResult = _taskHandler.BeginInvoke(this, finishedCallback, this);
+            // as the state object. A handler can finish before BeginInvoke returns, so the result
+            // is also kept when the finished callback runs, before EndTask may need it.
+            _asyncResult = _taskHandler.BeginInvoke(this, result => { _asyncResult = result; finishedCallback(result); }, this);
         }
 
         public void Finish(IDispatcher dispatcher)

@@ -1,0 +1,7 @@
+namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceDisplayDatabase
+{
+    public interface IDbDeviceHandler
+    {
+        IDeviceDisplayContent GetDevice(int deviceTypeId);
+    }
+}

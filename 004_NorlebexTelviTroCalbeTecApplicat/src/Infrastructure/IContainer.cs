@@ -1,0 +1,7 @@
+namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.Infrastructure
+{
+    public interface IContainer
+    {
+        T Resolve<T>();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Norlebex.Chinook.UiFramework.Workflows
+{
+    public class WorkflowWithBackgroundTaskContext : IWorkflowWithBackgroundTaskContext
+    {
+    }
+}
