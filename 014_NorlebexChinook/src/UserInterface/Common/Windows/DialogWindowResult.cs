@@ -1,0 +1,9 @@
+namespace Norlebex.Chinook.UserInterface.Common.Windows
+{
+    public enum DialogWindowResult
+    {
+        None,
+        OK,
+        Cancel
+    }
+}

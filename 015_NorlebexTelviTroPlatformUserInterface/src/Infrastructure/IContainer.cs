@@ -1,0 +1,7 @@
+namespace Norlebex.TelviTro.Platform.UserInterface.Infrastructure
+{
+    public interface IContainer
+    {
+        T Resolve<T>();
+    }
+}
