@@ -11,6 +11,7 @@ using Norlebex.General.Presentation.Windows.DpiScaling;
 using System;
 using System.ComponentModel;
 using System.Windows;
+using IContainer = Norlebex.TelviTro.CalbeTec.UserInterface.Infrastructure.IContainer;
 
 namespace Norlebex.TelviTro.CalbeTec.UserInterface
 {

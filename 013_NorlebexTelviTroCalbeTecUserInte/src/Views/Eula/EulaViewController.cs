@@ -39,7 +39,7 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.Eula
             // the dialog always reports acceptance.
             eulaDialogWindow.Result = DialogWindowResult.OK;
             eulaDialogWindow.Title = _translationManager.Translate("CalbeTec.UserInterface.Views.Eula.EulaView.Title");
-            eulaDialogWindow.DialogWindowButtons = DialogWindowButtons.Ok;
+            eulaDialogWindow.DialogWindowButtons = DialogWindowButtons.OK;
             // SizeToContent grows the window to fit the text, and these limits cap that growth at
             // 800 by 600.
             eulaDialogWindow.MaxWidth = 800;

@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace Norlebex.TelviTro.DMFirmwareUpgradeApp.UserInterface.Views.Upgrade
+namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.Upgrade
 {
     /// <summary>
     /// Interaction logic for UpgradeView.xaml

@@ -1,0 +1,9 @@
+using Norlebex.General.IoC;
+
+namespace Norlebex.TelviTro.CalbeTec.Launcher.Container
+{
+    public interface IContainerFactory
+    {
+        IDependencyInjectionContainer CreateContainer();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norlebex.TelviTro.CalbeTec.UserInterface.Infrastructure
+{
+    public interface IContainerConfigurator
+    {
+        void Configure(IContainerRegistration containerRegistration);
+    }
+}

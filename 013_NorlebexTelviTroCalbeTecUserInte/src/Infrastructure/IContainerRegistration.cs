@@ -1,0 +1,11 @@
+namespace Norlebex.TelviTro.CalbeTec.UserInterface.Infrastructure
+{
+    public interface IContainerRegistration
+    {
+        void RegisterType<TFrom, TTo>() where TTo : TFrom;
+
+        void RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
+
+        void RegisterSingletonInstance<TTo>(TTo instance);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.DeviceAndFirmwareSearch
+{
+    public partial class DeviceAndFirmwareSearchView
+    {
+        public DeviceAndFirmwareSearchView()
+        {
+            InitializeComponent();
+        }
+    }
+}
