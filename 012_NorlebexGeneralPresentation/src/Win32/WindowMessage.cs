@@ -6,7 +6,6 @@ namespace Norlebex.General.Presentation.Win32
     public enum WindowMessage : uint
     {
         WINDOWPOSCHANGED = 0x0047,
-        SYSCOMMAND = 0x0112,
         DPI_CHANGED = 0x02E0
     }
 }

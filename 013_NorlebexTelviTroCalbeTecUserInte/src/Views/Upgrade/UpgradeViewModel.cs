@@ -42,8 +42,6 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.Upgrade
 
         public ImageSource DeviceImage { get; private set; }
 
-        public FirmwareVersion FirmwareVersion { get; private set; }
-
         /// <summary>
         /// Percent done.
         /// </summary>
@@ -63,7 +61,6 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.Upgrade
         {
             DeviceName = _deviceContentService.GetDeviceName();
             DeviceImage = _deviceContentService.GetDeviceImage();
-            FirmwareVersion = firmware.Version;
             _shutdownController.VerifyShutdown();
             _firmwareUpgradeService.InstallFirmware(upgradableDevice, firmware, OnProgress)
                 .ContinueWith(task => _dispatcher.BeginInvoke(new Action(() => OnInstalled(task, upgradableDevice, firmware)), DispatcherPriority.Normal));

@@ -20,11 +20,6 @@ namespace Norlebex.Chinook.UserInterface.Common.Localization
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// The language's culture name, such as "de-DE".
-        /// </summary>
-        public string Name => _translationManager.Language.Name;
-
-        /// <summary>
         /// The language's name in itself, such as "Deutsch (Deutschland)".
         /// </summary>
         public string DisplayName => _translationManager.Language.NativeName;
