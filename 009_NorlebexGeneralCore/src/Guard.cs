@@ -28,14 +28,5 @@ namespace Norlebex.General.Core
             }
             return argumentValue;
         }
-
-        [System.Diagnostics.DebuggerStepThrough]
-        public static void AssertIsTrue(bool condition)
-        {
-            if (!condition)
-            {
-                throw new InvalidOperationException("Assertion failed.");
-            }
-        }
     }
 }

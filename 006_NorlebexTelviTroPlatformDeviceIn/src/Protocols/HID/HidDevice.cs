@@ -20,7 +20,6 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID
         public HidDevice(string devicePath, string description)
         {
             DevicePath = devicePath;
-            Description = description;
             _handle = NativeMethods.CreateFile(devicePath);
             if (_handle.IsInvalid)
             {
@@ -38,8 +37,6 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID
         }
 
         public string DevicePath { get; }
-
-        public string Description { get; }
 
         public ushort VendorId { get; }
 

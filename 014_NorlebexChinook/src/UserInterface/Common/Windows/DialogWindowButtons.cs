@@ -10,7 +10,6 @@ namespace Norlebex.Chinook.UserInterface.Common.Windows
     {
         None = 0,
         OK = 1,
-        Cancel = 2,
-        OKCancel = OK | Cancel
+        Cancel = 2
     }
 }

@@ -50,7 +50,7 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.Bootloader.Proto
         public static HeliosFirmwareChecksum ReadChecksum(IHeliosBootloaderBaseClass device, uint startAddress, uint size)
         {
             var answer = Transact(device, ReadChecksumCommand, BitConverter.GetBytes(startAddress).Concat(BitConverter.GetBytes(size)).ToArray());
-            return answer[HeliosPacket.StatusOffset] != 0 ? null : new HeliosFirmwareChecksum(startAddress, size, BitConverter.ToUInt32(answer, HeliosPacket.PayloadOffset));
+            return answer[HeliosPacket.StatusOffset] != 0 ? null : new HeliosFirmwareChecksum(BitConverter.ToUInt32(answer, HeliosPacket.PayloadOffset));
         }
 
         /// <summary>

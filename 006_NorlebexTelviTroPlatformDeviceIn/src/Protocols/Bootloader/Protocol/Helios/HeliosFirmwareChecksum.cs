@@ -5,16 +5,10 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.Bootloader.Proto
     /// </summary>
     public class HeliosFirmwareChecksum
     {
-        public HeliosFirmwareChecksum(uint startAddress, uint size, uint checksum)
+        public HeliosFirmwareChecksum(uint checksum)
         {
-            StartAddress = startAddress;
-            Size = size;
             Checksum = checksum;
         }
-
-        public uint StartAddress { get; }
-
-        public uint Size { get; }
 
         public uint Checksum { get; }
     }
