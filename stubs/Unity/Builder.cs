@@ -47,11 +47,6 @@ namespace Unity.Builder
         {
             return (Type?.GetHashCode() ?? 0) ^ (Name?.GetHashCode() ?? 0);
         }
-
-        public override string ToString()
-        {
-            return Type + (Name == null ? string.Empty : ", " + Name);
-        }
     }
 
     /// <summary>

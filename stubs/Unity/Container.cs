@@ -19,8 +19,6 @@ namespace Unity
 {
     public interface IUnityContainer : IDisposable
     {
-        IUnityContainer Parent { get; }
-
         IEnumerable<IContainerRegistration> Registrations { get; }
 
         IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager, params InjectionMember[] injectionMembers);
@@ -73,8 +71,6 @@ namespace Unity
             }
         }
 
-        public IUnityContainer Parent => _parent;
-
         internal PolicyList Policies { get; }
 
         internal StagedStrategyChain Strategies { get; }
@@ -120,7 +116,7 @@ namespace Unity
                 }
                 catch (Exception exception) when (!(exception is ResolutionFailedException))
                 {
-                    throw new ResolutionFailedException(type, name, "Resolution of the dependency failed: " + exception.Message, exception);
+                    throw new ResolutionFailedException("Resolution of the dependency failed: " + exception.Message, exception);
                 }
             }
         }
@@ -253,16 +249,10 @@ namespace Unity.Exceptions
     /// </summary>
     public class ResolutionFailedException : Exception
     {
-        public ResolutionFailedException(Type typeRequested, string nameRequested, string message, Exception innerException)
+        public ResolutionFailedException(string message, Exception innerException)
             : base(message, innerException)
         {
-            TypeRequested = typeRequested?.FullName;
-            NameRequested = nameRequested;
         }
-
-        public string TypeRequested { get; }
-
-        public string NameRequested { get; }
     }
 }
 
@@ -270,7 +260,6 @@ namespace Unity.Extension
 {
     public interface IUnityContainerExtensionConfigurator
     {
-        IUnityContainer Container { get; }
     }
 
     public abstract class UnityContainerExtension : IUnityContainerExtensionConfigurator

@@ -217,33 +217,15 @@ namespace Unity.Interception.Interceptors
             set => _arguments[Array.FindIndex(_parameters, p => p.Name == parameterName)] = InnerList[Array.FindIndex(_parameters, p => p.Name == parameterName)] = value;
         }
 
-        public bool IsReadOnly => false;
-
-        public bool IsFixedSize => true;
-
         public ParameterInfo GetParameterInfo(int index) => _parameters[index];
 
         public ParameterInfo GetParameterInfo(string parameterName) => _parameters.First(p => p.Name == parameterName);
-
-        public bool Contains(object value) => InnerList.Contains(value);
-
-        public int IndexOf(object value) => InnerList.IndexOf(value);
-
-        public int Add(object value) => throw new NotSupportedException();
-
-        public void Insert(int index, object value) => throw new NotSupportedException();
-
-        public void Remove(object value) => throw new NotSupportedException();
 
         object IList.this[int index]
         {
             get => _arguments[index];
             set => _arguments[index] = InnerList[index] = value;
         }
-
-        public object SyncRoot => InnerList.SyncRoot;
-
-        public bool IsSynchronized => false;
     }
 }
 

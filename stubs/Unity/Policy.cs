@@ -230,10 +230,6 @@ namespace Unity.Attributes
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property)]
     public sealed class DependencyAttribute : DependencyResolutionAttribute
     {
-        public DependencyAttribute() : this(null)
-        {
-        }
-
         public DependencyAttribute(string name)
         {
             Name = name;
@@ -281,8 +277,6 @@ namespace Unity.Registration
         string Name { get; }
 
         Type MappedToType { get; }
-
-        LifetimeManager LifetimeManager { get; }
     }
 
     /// <summary>
