@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -79,10 +80,11 @@ namespace Norlebex.Tests.ApplicationServices
                 var device = new UpgradableDevice(new DeviceAccessorService().DetectUsbDevice(true).Single());
                 var service = new FirmwareUpgradeService(_deviceFirmwareService);
                 var firmware = _deviceFirmwareService.GetFirmwareForStrategy(device.Device, true);
-                var last = 0u;
+                var progress = new List<uint>();
 
-                service.InstallFirmware(device, firmware, (p, m) => last = p).Wait();
-                Assert.Equal(100u, last);
+                service.InstallFirmware(device, firmware, (p, m) => progress.Add(p)).Wait();
+                Assert.Equal(progress.OrderBy(p => p), progress);
+                Assert.Equal(100u, progress.Last());
                 Assert.Equal("2.1.0", new DeviceAccessorService().DetectUsbDevice(true).Single().FirmwareVersion.ToString());
 
                 var missing = new Firmware(new FileInfo(Path.Combine(usb.Folder, "missing.helios")), 1099, firmware.Version);

@@ -55,9 +55,6 @@ namespace Norlebex.Tests.IoC
             }
         }
 
-        /// <summary>
-        /// Set up as the launcher's Bootstrapper does.
-        /// </summary>
         private static IDependencyInjectionContainer CreateContainer()
         {
             var container = DependencyInjectionContainerFactory.CreateDependencyInjectionContainer();
