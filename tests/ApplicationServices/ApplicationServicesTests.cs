@@ -45,6 +45,7 @@ namespace Norlebex.Tests.ApplicationServices
 
                 subscription.Unsubscribe();
                 Assert.Equal(UpgradeState.Unknown, selection.UpgradeState);
+                subscription.Dispose();
             }
         }
 
@@ -68,6 +69,7 @@ namespace Norlebex.Tests.ApplicationServices
                 System.Threading.Thread.Sleep(500);
                 Assert.Equal(2, notifications);
                 Assert.Empty(detection.DetectedDevices);
+                subscription.Unsubscribe();
             }
         }
 

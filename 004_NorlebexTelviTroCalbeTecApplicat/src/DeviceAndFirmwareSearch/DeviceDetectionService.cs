@@ -75,7 +75,12 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceAndFirmwareSearch
 
             if (_subscriptions.IsEmpty)
             {
-                _cancellationTokenSource.Cancel();
+                // Under the lock the source is either the running poller's or null once it has
+                // stopped, so a second unsubscribe finds nothing to cancel.
+                lock (_threadLock)
+                {
+                    _cancellationTokenSource?.Cancel();
+                }
             }
         }
 
@@ -108,21 +113,24 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceAndFirmwareSearch
             // Emptying the list on stop means a restart reports every device as new.
             _detectedDevices.Clear();
 
-            // A subscriber that arrived during cancellation restarts polling on this same thread
-            // through recursion.
-            if (_subscriptions.Any())
-            {
-                CreateCancellationTokenSource();
-                DetectDevice();
-            }
-
-            // Clearing the thread under the lock lets the next subscriber start a fresh poller.
+            // The check and the clearing share the lock, so a subscriber either is seen here or
+            // sees no thread and starts a fresh poller.
             lock (_threadLock)
             {
-                _detectionThread = null;
-                _cancellationTokenSource?.Dispose();
-                _cancellationTokenSource = null;
+                if (!_subscriptions.Any())
+                {
+                    _detectionThread = null;
+                    _cancellationTokenSource?.Dispose();
+                    _cancellationTokenSource = null;
+                    return;
+                }
+
+                CreateCancellationTokenSource();
             }
+
+            // A subscriber that arrived during cancellation restarts polling on this same thread
+            // through recursion.
+            DetectDevice();
         }
 
         bool AddNewDevices(IList<Common.IUpgradableDevice> detectedDevices, IList<IDevice> newDevices)

@@ -59,7 +59,7 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceAndFirmwareSearch
             if (!_subscriptions.Any())
             {
                 UpgradeState = UpgradeState.Unknown;
-                _subscription.Unsubscribe();
+                _subscription?.Unsubscribe();
                 _subscription = null;
             }
         }

@@ -42,12 +42,12 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceDisplayDatabase
         {
             BitmapSource bitmapSource;
 
-            // The stream is disposed after decoding, so the decoded frame must not rely on it
-            // later.
+            // The stream is disposed after decoding, so the frame is decoded at once and does not
+            // rely on it later.
             using (var byteArrayStream = Application.GetResourceStream(new Uri(Url, UriKind.RelativeOrAbsolute))?.Stream )
             {
                 var pngBitmapDecoder = new PngBitmapDecoder(byteArrayStream, BitmapCreateOptions.PreservePixelFormat,
-                    BitmapCacheOption.Default);
+                    BitmapCacheOption.OnLoad);
                 bitmapSource = pngBitmapDecoder.Frames[0];
             }
 
