@@ -213,7 +213,8 @@ namespace Norlebex.TelviTro.Platform.Stubs
                     break;
                 case WriteData:
                     var written = ConfigItems.GetItem(BitConverter.ToUInt16(report, 2));
-                    if (written == null)
+                    // A device file with writeProtected=1 refuses every write.
+                    if (written == null || Value(device, "writeProtected") == "1")
                     {
                         status = 1;
                         break;

@@ -74,6 +74,10 @@ namespace Norlebex.Tests.NetworkIDCloneTool
                 Assert.Contains("No Roger product is actually plugged on USB.", Write());
                 usb.Plug("select", 1003, "0102");
                 Assert.Contains("But not of the expected type.", Write());
+
+                File.Delete(Path.Combine(usb.Folder, "select"));
+                File.AppendAllText(usb.Plug("protected", 2003), "writeProtected=1\n");
+                Assert.Contains("An error occured and device's could not be written.", Write());
             }
         }
     }

@@ -709,6 +709,10 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
                             logPanel.AppendErrorMsg("Please repeat the operation.\n\n", true);
                         }
 					}
+					else {
+						logPanel.AppendErrorMsg("An error occured and device's could not be written.\n", true);
+						logPanel.AppendErrorMsg("Please repeat the operation.\n\n", true);
+					}
 				}
 				else {
 					logPanel.AppendErrorMsg("An error occured and device's could not be written.\n", true);
@@ -740,7 +744,6 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 				Application.EnableVisualStyles();
 				Application.SetCompatibleTextRenderingDefault(false);
 
-				AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(OnUnhandledException);
 				try {
 					Application.Run(new MainForm());
 					// Released only after the form closes normally. If Run throws, the mutex stays

@@ -19,6 +19,10 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
         /// 14:05:09.
         /// </summary>
         private static string FormattedDataTimeForMsg = "yyMMdd HH:mm:ss> ";
+        // Built once and shared by every message.
+        private static readonly Font fontRegular = new Font("Arial",      9, FontStyle.Regular, GraphicsUnit.Point, 0);
+        // Bold is requested both by the font name and by the style flag.
+        private static readonly Font fontBold    = new Font("Arial Bold", 9, FontStyle.Bold,    GraphicsUnit.Point, 0);
 
         #endregion
 
@@ -92,12 +96,10 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
             System.Drawing.Font fntSelection;
             switch (fnt)
             {
-                case fontType.regular   : fntSelection = new Font("Arial",      9, FontStyle.Regular, GraphicsUnit.Point, 0); break;
-                // Bold is requested both by the font name and by the style flag.
-                case fontType.bold      : fntSelection = new Font("Arial Bold", 9, FontStyle.Bold,    GraphicsUnit.Point, 0); break;
-                default                 : fntSelection = new Font("Arial",      9, FontStyle.Regular, GraphicsUnit.Point, 0); break;
+                case fontType.regular   : fntSelection = fontRegular; break;
+                case fontType.bold      : fntSelection = fontBold;    break;
+                default                 : fntSelection = fontRegular; break;
             }
-            // A new Font object is built on every call, so each message allocates one.
             box.SelectionFont = fntSelection;
             box.SelectionColor = color;
 
