@@ -180,9 +180,10 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID
                 string description = GetDeviceDescription(hidDevInfoData, ref sdeiData);
 
                 // create a new device type and add it to the collection if it matches the identifier
-                HidDevice newDevice = new HidDevice(deviceInterfaceDetails, description);
+                HidDevice newDevice = null;
                 try
                 {
+                  newDevice = new HidDevice(deviceInterfaceDetails, description);
                   // A device that is not kept is disposed here, and one that makes Match throw is
                   // disposed before rethrowing, so only the returned list owns open devices.
                   if (identifier.Match(newDevice))
@@ -196,8 +197,9 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID
                 }
                 catch (Exception)
                 {
-                  newDevice.Dispose();
-                  // A rethrow skips SetupDiDestroyDeviceInfoList below, leaving the info set open.
+                  newDevice?.Dispose();
+                  // The rethrow skips SetupDiDestroyDeviceInfoList below, so the info set is freed here.
+                  NativeMethods.SetupDiDestroyDeviceInfoList(hidDevInfoData);
                   throw;
                 }
               }

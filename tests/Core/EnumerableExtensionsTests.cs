@@ -41,6 +41,13 @@ namespace Norlebex.Tests.Core
         }
 
         [Fact]
+        public void First_FindsTheElementByNameEvenWhenItIsTheDefaultValue()
+        {
+            Assert.Equal(0, new[] { 1, 0 }.First("zero", i => i == 0 ? "zero" : "one"));
+            Assert.Throws<ArgumentException>(() => new[] { 1 }.First("zero", i => i.ToString()));
+        }
+
+        [Fact]
         public void SingleItemOrDefault_ShowsCapturedValuesInItsError()
         {
             var wanted = 3;

@@ -275,14 +275,13 @@ namespace Norlebex.TelviTro.Platform.Device.Devices.Helios
 			{
 				throw new ArgumentNullException("file");
 			}
-			// A .helios name is accepted even if the file does not exist. Other extensions are
-			// accepted whenever the file exists, but DownloadFirmware still refuses them.
+			// Only an existing .helios file is accepted; DownloadFirmware refuses other extensions.
 			if (file.Extension.Equals(".helios", StringComparison.OrdinalIgnoreCase))
 			{
-				return true;
+				return file.Exists;
 			}
 			else
-				return file.Exists;
+				return false;
 		}
 
 		/// <summary>

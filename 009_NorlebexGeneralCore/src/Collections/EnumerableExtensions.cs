@@ -418,15 +418,14 @@ namespace Norlebex.General.Core.Collections
             // Names match when Compare returns 0. Comparer<TKey>.Default throws ArgumentException
             // at compare time if TKey has no IComparable implementation.
             var cmp = Comparer<TKey>.Default;
-            var elt = coll.FirstOrDefault(x => cmp.Compare(name, nameExtractor(x)) == 0);
-            // A match that equals default(TItem) is treated as not found. For int items, a
-            // matching 0 throws.
-            if (elt == null || elt.Equals(default(TItem)))
+            // Taken as an array, so a match that equals default(TItem), such as 0, is still found.
+            var elt = coll.Where(x => cmp.Compare(name, nameExtractor(x)) == 0).Take(1).ToArray();
+            if (elt.Length == 0)
             {
                 throw new ArgumentException(Format.InvariantMaskNulls("No element found with name '{0}'", name));
             }
 
-            return elt;
+            return elt[0];
         }
 
         /// <summary>

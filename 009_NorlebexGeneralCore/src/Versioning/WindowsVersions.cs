@@ -41,9 +41,9 @@ namespace Norlebex.General.Core.Versioning
         #region Windows 8 and 8.1
         public static readonly Version Windows8 = new Version(6, 2, 9200, 0);
         /// <summary>
-        /// Windows 8.1 shares build 9200 with Windows 8 and differs only in the minor version.
+        /// Windows 8.1 reports build 9600; Windows 8 is build 9200.
         /// </summary>
-        public static readonly Version Windows8_1 = new Version(6, 3, 9200, 0);
+        public static readonly Version Windows8_1 = new Version(6, 3, 9600, 0);
 
         // This is update 1 for Windows 8.1. Microsoft doesn't ask if the customer need to updated.
         // They just do it. It is basically what Service Pack 1 is for Windows 7.

@@ -124,19 +124,23 @@ namespace Norlebex.General.Logging.LogWriters
         private void Dispose(bool disposing)
         {
             // The end tag is written only if a file writer was ever created, so a writer that
-            // logged nothing adds no tags.
-            if (disposing && !_disposed)
+            // logged nothing adds no tags. The lock keeps a WriteLog on another thread out while
+            // the stream closes.
+            lock (_lock)
             {
-                if (_streamWriter != null)
+                if (disposing && !_disposed)
                 {
-                    // Ends the line of the last entry, which was written without a newline, so the
-                    // end tag starts on its own line.
-                    _streamWriter.WriteLine();
-                    _streamWriter.WriteLine(_logEventArgsFormatter.LoggingEpisodeEndTag);
-                    _streamWriter.Dispose();
-                }
+                    if (_streamWriter != null)
+                    {
+                        // Ends the line of the last entry, which was written without a newline, so the
+                        // end tag starts on its own line.
+                        _streamWriter.WriteLine();
+                        _streamWriter.WriteLine(_logEventArgsFormatter.LoggingEpisodeEndTag);
+                        _streamWriter.Dispose();
+                    }
 
-                _disposed = true;
+                    _disposed = true;
+                }
             }
         }
 

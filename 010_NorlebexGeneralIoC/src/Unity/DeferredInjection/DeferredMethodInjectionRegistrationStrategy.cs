@@ -39,7 +39,10 @@ namespace Norlebex.General.IoC.Unity.DeferredInjection
                 // The key is built from the mapped type plus the name, so differently named
                 // singletons of one type are tracked apart.
                 var buildKey = new NamedTypeBuildKey(GetBuildKeyType(context.BuildKey), context.BuildKey.Name);
-                bool isSingletonRun = _stopFurtherExecution.Contains(buildKey);
+                // The set is shared by every resolve, so concurrent ones take its lock.
+                bool isSingletonRun;
+                lock (_stopFurtherExecution)
+                    isSingletonRun = _stopFurtherExecution.Contains(buildKey);
                 if (isSingletonRun)
                 {
                     return;
@@ -64,7 +67,8 @@ namespace Norlebex.General.IoC.Unity.DeferredInjection
                         if ((context.Registration as ContainerRegistration).LifetimeManager is SingletonLifetimeManager
                             || (context.Registration as ContainerRegistration).LifetimeManager is ContainerControlledLifetimeManager)
                         {
-                            _stopFurtherExecution.Add(buildKey);
+                            lock (_stopFurtherExecution)
+                                _stopFurtherExecution.Add(buildKey);
                         }
                     }
                 }
