@@ -97,16 +97,16 @@ namespace Norlebex.General.Presentation
         /// <param name="desiredFrameRate">The desired frame rate.</param>
         public static void SetFrameRate(int desiredFrameRate)
         {
-            // OverrideMetadata may be applied only once per type, so a second call here is
-            // expected to throw after this field has already been updated.
-            _currentFrameRate = desiredFrameRate;
-
+            // OverrideMetadata may be applied only once per type, so a second call here throws
+            // before this field is updated.
             Timeline.DesiredFrameRateProperty.OverrideMetadata(
                 typeof(Timeline),
                 new FrameworkPropertyMetadata()
                 {
                     DefaultValue = desiredFrameRate
                 });
+
+            _currentFrameRate = desiredFrameRate;
         }
 
         #endregion

@@ -9,6 +9,9 @@ using Norlebex.General.Presentation.Composite;
 using Norlebex.General.Presentation.Infrastructure;
 using Norlebex.General.Presentation.Localization;
 using Norlebex.General.Presentation.Threading;
+using Norlebex.General.Presentation.Threading.Tasks;
+using Norlebex.General.Presentation.Validation;
+using Norlebex.General.Presentation.ValueConverters.ExpressionConverter;
 using Xunit;
 
 namespace Norlebex.Tests.Presentation
@@ -56,6 +59,42 @@ namespace Norlebex.Tests.Presentation
             Assert.Equal(2, executed);
             Assert.Equal(1, raised);
             Assert.True(new Command(o => { }).CanExecute(null));
+
+            var received = new ArgumentException();
+            ((ICommand)new Command<ArgumentException>(e => received = e)).Execute(new Exception());
+            Assert.Null(received);
+        }
+
+        [Fact]
+        public void Task_IsFinishedOnceAllItsStepsArePerformed()
+        {
+            var task = new Task("steps");
+            var steps = task.InitializeSteps(49);
+            for (var i = 0; i < 49; i++)
+            {
+                steps.StepHasBeenPerformed();
+            }
+            task.Finish();
+
+            Assert.Equal(TaskState.Finished, task.State);
+        }
+
+        [Fact]
+        public void Required_AcceptsAnyValueAndRejectsAMissingOne()
+        {
+            Assert.Null(new RequiredAttribute().Validate("Age", 42));
+            Assert.Equal("Required;Age", new RequiredAttribute().Validate("Age", null));
+        }
+
+        [Fact]
+        public void ExpressionParser_AppliesALeadingNotToTheFirstOperandAndRejectsAnUnclosedPlaceholder()
+        {
+            var expression = new ExpressionParser().ParseExpression(new ExpressionScanner("![0]^[1]"));
+            Assert.False(expression.EvaluateBool(new object[] { false, false }));
+            Assert.True(expression.EvaluateBool(new object[] { false, true }));
+
+            var parse = System.Threading.Tasks.Task.Run(() => new ExpressionParser().ParseExpression(new ExpressionScanner("[0")));
+            Assert.Throws<AggregateException>(() => parse.Wait(5000));
         }
 
         [Fact]

@@ -92,9 +92,8 @@ namespace Norlebex.General.Presentation.Bindings
 
 			if (resourceId == null)
 			{
-				// With no Converter and no format, the key is the bound value's type name, such as
-				// "System.Int32", not the value itself.
-				resourceId = bindings[0].GetType().ToString();
+				// With no Converter and no format, the bound value itself is the key.
+				resourceId = bindings[0];
 			}
 
 			// Only framework elements can search the resource chain. Any other container gets the

@@ -64,7 +64,7 @@ namespace Norlebex.General.Presentation.Commands
         {
             if (parameter != null)
             {
-                if (parameter is T || parameter.GetType().IsAssignableFrom(typeof(T)))
+                if (parameter is T || typeof(T).IsAssignableFrom(parameter.GetType()))
                 {
                     return (T)parameter;
                 }

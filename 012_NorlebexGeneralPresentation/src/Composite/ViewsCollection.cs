@@ -179,6 +179,14 @@ namespace Norlebex.General.Presentation.Composite
         {
             var metadata = (ItemMetadata)sender;
 
+            // An entry that left the source by a clear or a replace, which Reset cannot detach, is
+            // detached here instead of shown again.
+            if (!_subjectCollection.Contains(metadata))
+            {
+                metadata.MetadataChanged -= OnItemMetadataChanged;
+                return;
+            }
+
             if (_filteredCollection.Contains(metadata.Item))
             {
                 if (!_filter(metadata))

@@ -68,7 +68,7 @@ namespace Norlebex.General.Presentation.Controls
 			var monitor = GetNotifiersMonitorForCurrentThread();
 			monitor.DispatchCleanup();
 
-			// Only a change to true registers a notification. A change to false adds nothing here.
+			// A change to true registers a notification, and a change to false removes it.
 			if ((bool)e.NewValue)
 			{
 				monitor.RegisterNotification(
@@ -79,6 +79,10 @@ namespace Norlebex.General.Presentation.Controls
 				// Refreshing at once makes CanExecute reflect the current parameter without
 				// waiting for its first change.
 				OnCommandParameterChanged(sender, System.EventArgs.Empty);
+			}
+			else
+			{
+				monitor.RemoveRegistration(sender, OnCommandParameterChanged);
 			}
 		}
 

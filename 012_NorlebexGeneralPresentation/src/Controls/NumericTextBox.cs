@@ -34,9 +34,9 @@ namespace Norlebex.General.Presentation.Controls
 			var selectionStart = Math.Min(Text.Length, SelectionStart);
 			var selectionLength = Math.Min(Text.Length, SelectionLength);
 			var txtPreview = Text.Remove(selectionStart, selectionLength).Insert(selectionStart, newSymbol);
-			// char.IsNumber accepts any Unicode number, such as '½', not only 0-9. A lone "-"
+			// Only the digits 0-9 are accepted, not any Unicode number such as '½'. A lone "-"
 			// passes.
-			return RemoveLeadingMinus(txtPreview).All(char.IsNumber);
+			return RemoveLeadingMinus(txtPreview).All(c => c >= '0' && c <= '9');
 		}
 
 		private static string RemoveLeadingMinus(string newString)

@@ -98,7 +98,7 @@ namespace Norlebex.General.Presentation.Interop
 
         public static implicit operator global::System.Windows.Interop.HwndTarget(HwndTarget hwndTarget)
         {
-            return hwndTarget._hwndTarget;
+            return hwndTarget?._hwndTarget;
         }
 
         private readonly global::System.Windows.Interop.HwndTarget _hwndTarget;

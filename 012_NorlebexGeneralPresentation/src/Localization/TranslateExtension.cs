@@ -48,8 +48,7 @@ namespace Norlebex.General.Presentation.Localization
         /// <param name="keyConverter">The key converter.</param>
         public TranslateExtension([NoEnumeration] string key, IValueConverter keyConverter)
         {
-            // An empty key passes the null check in Convert and is translated like any other key.
-            // Only a null key throws there.
+            // A null or empty key throws in Convert.
             Key = key;
             KeyConverter = keyConverter;
             // Set through base because the hiding Converter setter throws.
@@ -90,9 +89,8 @@ namespace Norlebex.General.Presentation.Localization
         /// <exception cref="System.ArgumentException">No key provided. Specify the key to translate as constructor argument or as Key property</exception>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Only null is rejected. The parameterless constructor stores an empty key, which
-            // passes this check.
-            if (Key == null)
+            // The parameterless constructor stores an empty key, which is rejected as missing too.
+            if (String.IsNullOrEmpty(Key))
             {
                 throw new ArgumentException("No key provided. Specify the key to translate as constructor argument or as Key property");
             }
@@ -107,18 +105,16 @@ namespace Norlebex.General.Presentation.Localization
                 return DependencyProperty.UnsetValue;
             }
 
-            // The key is translated first. KeyConverter then receives the translated text, not the
-            // key.
-            var translation = context.Translate(Key);
+            var key = Key;
 
             if (KeyConverter != null)
             {
-                // Converted to the target's own type, so the converter decides the final value
-                // type.
-                return KeyConverter.Convert(translation, targetType, parameter, culture);
+                // KeyConverter turns the key into the one that is looked up, as in
+                // DynamicTranslateExtension.
+                key = KeyConverter.Convert(Key, typeof(string), parameter, culture)?.ToString();
             }
 
-            return translation;
+            return context.Translate(key);
         }
 
         /// <summary>

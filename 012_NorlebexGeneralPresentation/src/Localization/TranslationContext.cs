@@ -169,8 +169,9 @@ namespace Norlebex.General.Presentation.Localization
                 return;
             }
             
-            // This is the current context, whether local or inherited. It supplies whichever half
-            // is not set locally.
+            // The element's own context is cleared first, so this is the inherited context. It
+            // supplies whichever half is not set locally.
+            dependencyObject.ClearValue(TranslationContextPropertyKey);
             var translationContext = GetTranslationContext(dependencyObject);
 
             if (translationContext != null && translationProvider != null)

@@ -40,8 +40,8 @@ namespace Norlebex.General.Presentation.Threading
         public void BeginInvoke(Delegate method, DispatcherPriority priority, params object[] args)
         {
             // The handlers are attached after the operation is already queued, so a fast
-            // completion on the dispatcher thread can fire Completed before they exist and leave
-            // the operation in the set.
+            // completion on the dispatcher thread can fire Completed before they exist; such an
+            // operation is taken out of the set below.
             var operation = _dispatcher.BeginInvoke(method, priority, args);
 
             // Both Aborted and Completed lead to the same cleanup, so an operation leaves the set
@@ -53,6 +53,9 @@ namespace Norlebex.General.Presentation.Threading
             // the same moment.
             lock (_pendingOperations)
                 _pendingOperations.Add(operation);
+
+            if (operation.Status == DispatcherOperationStatus.Completed || operation.Status == DispatcherOperationStatus.Aborted)
+                OperationOnEnded(operation, EventArgs.Empty);
         }
 
         /// <summary>

@@ -16,9 +16,8 @@ namespace Norlebex.General.Presentation.Validation
         [SuppressMessage("Microsoft.Globalization", "CA1304:SpecifyCultureInfo", MessageId = "System.Int32.ToString(System.String)", Justification = "Doesn't make sense here.")]
         public override string Validate(string name, object value)
         {
-            // The direct cast throws for a non-string property value; null passes and is reported
-            // as missing.
-            var stringValue = (string)value;
+            // A non-string property value is checked by its text; null is reported as missing.
+            var stringValue = value?.ToString();
             if (string.IsNullOrEmpty(stringValue))
             {
                 return "Required;" + name;

@@ -43,9 +43,9 @@ namespace Norlebex.General.Presentation.ValueConverters
 
             if ( value is Enum )
             {
-                // This unboxing cast only succeeds for enums backed by uint; any other underlying
-                // type throws.
-                _targetValue = (uint)value;
+                // Converted rather than unboxed, so enums backed by int, the default, work as well
+                // as those backed by uint.
+                _targetValue = unchecked((uint)System.Convert.ToInt64(value));
 
                 result = HasFlag( _targetValue, EnumValueToCompareTo );
             }

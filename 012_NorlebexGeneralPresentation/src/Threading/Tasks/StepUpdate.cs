@@ -164,8 +164,9 @@ namespace Norlebex.General.Presentation.Threading.Tasks
                     // calculate the percentage for a single step
                     double percentageForSingleStep = (1 / (double) _stepCount);
 
-                    // calculate the overall percentage under count for already passed steps
-                    double percentageFinished = _currentStep * percentageForSingleStep;
+                    // calculate the overall percentage under count for already passed steps; dividing
+                    // gives exactly 1 once all steps are done, where 49 * (1 / 49d) falls short of it
+                    double percentageFinished = _currentStep / (double) _stepCount;
 
                     // get the sub step
                     if (_currentStep < _stepCount)

@@ -57,7 +57,16 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
             // Loads the first token so Current is set before any parse method reads it.
             scanner.NextToken();
 
-            return this.ParseSimpleExpression(scanner);
+            var expression = this.ParseSimpleExpression(scanner);
+
+            // Tokens left after a complete expression, such as "[0][1]" or a stray ')', are
+            // rejected rather than ignored.
+            if (!scanner.IsAtEnd)
+            {
+                throw new ArgumentException();
+            }
+
+            return expression;
         }
 
         #endregion
@@ -104,16 +113,8 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
                 if (scanner.Current.Type == TokenType.Placeholder || scanner.Current.Type == TokenType.IntLiteral
                     || scanner.Current.Type == TokenType.DoubleLiteral || scanner.Current.Type == TokenType.OpenParenthesis)
                 {
-                    left = this.ParseTerm(scanner);
-
-                    // The unary operator binds to the whole first term, so -2*3 is parsed as
-                    // -(2*3).
-                    if (uOperand != null)
-                    {
-                        uOperand.Expression = left;
-                        left = uOperand;
-                        uOperand = null;
-                    }
+                    left = this.ParseTerm(scanner, uOperand);
+                    uOperand = null;
 
                     if (operandExpression != null)
                     {
@@ -135,7 +136,7 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
         /// Builds a left-associative chain of '*', '/' and '^' over factors, which therefore bind
         /// tighter than '+', '-' and 'v'.
         /// </summary>
-        private Expression ParseTerm(ExpressionScanner scanner)
+        private Expression ParseTerm(ExpressionScanner scanner, UnaryOperandExpression uOperand)
         {
             OperandExpression operandExpression = null;
             Expression left = null;
@@ -152,6 +153,15 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
 
                 // Then the 'factor'
                 left = this.ParseFactor(scanner);
+
+                // The unary operator binds to the first factor only, so ![0]^[1] is parsed as
+                // (![0])^[1], and -2*3 as (-2)*3.
+                if (uOperand != null)
+                {
+                    uOperand.Expression = left;
+                    left = uOperand;
+                    uOperand = null;
+                }
 
                 // Assemble the expressions if there is an operator
                 if (operandExpression != null)
@@ -178,8 +188,8 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
                 var result = this.ParseSimpleExpression(scanner);
 
                 // A missing ')' throws; at the end of input Current still holds the previous
-                // token, so the check fails on it.
-                if (scanner.Current.Type != TokenType.CloseParenthesis)
+                // token, which may be an inner ')', so the end is checked first.
+                if (scanner.IsAtEnd || scanner.Current.Type != TokenType.CloseParenthesis)
                 {
                     throw new ArgumentException();
                 }

@@ -60,9 +60,12 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
                 // We want to skip all chars until ']'
                 do
                 {
-                    // The scan assumes a closing ']'; CurrentChar yields '\0' past the end, so an
-                    // unclosed bracket keeps looping.
-                    this._index++;
+                    // An unclosed bracket runs out of input and is rejected; an empty one skips
+                    // its ']' and is rejected here or by the parse below.
+                    if (++this._index >= this._expression.Length)
+                    {
+                        throw new ArgumentException();
+                    }
                 }
                 while (this.CurrentChar != ']');
 
@@ -137,6 +140,14 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
         public Token Current
         {
             get { return this._currentToken; }
+        }
+
+        /// <summary>
+        /// True once NextToken has run past the last token, while Current still holds that token.
+        /// </summary>
+        public bool IsAtEnd
+        {
+            get { return this._index >= this._expression.Length; }
         }
 
         #endregion

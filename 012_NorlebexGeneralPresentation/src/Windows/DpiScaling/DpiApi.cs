@@ -9,14 +9,14 @@ namespace Norlebex.General.Presentation.Windows.DpiScaling
         internal static readonly Dpi2D DefaultDpi = new Dpi2D(96, 96);
 
         /// <summary>
-        /// The process handle from OpenProcess is never closed here.
+        /// A null process handle asks for the current process, so no handle is opened.
         /// </summary>
         public ProcessDpiAwareness GetPerMonitorDpiAware()
         {
             ProcessDpiAwareness ret;
 
             var hResult = Shcore.GetProcessDpiAwareness(
-                                        Kernel32.OpenProcess(ProcessAccessFlags.All, false, Kernel32.GetCurrentProcessId()),
+                                        IntPtr.Zero,
                                         out ret);
 
             // A failure throws rather than guessing an awareness level, so callers must be ready

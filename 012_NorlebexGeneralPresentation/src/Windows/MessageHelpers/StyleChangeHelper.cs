@@ -78,16 +78,14 @@ namespace Norlebex.General.Presentation.Windows.MessageHelpers
         }
 
         /// <summary>
-        /// CanMinimize gets only the maximize-box bit, while CanResize and CanResizeWithGrip also
-        /// get the sizing frame; NoResize adds nothing.
+        /// CanResize and CanResizeWithGrip get the maximize-box bit and the sizing frame;
+        /// CanMinimize and NoResize add nothing, so they cannot be maximized.
         /// </summary>
         private static WindowStyles TryApplyMaximizeAndResizeStyles(System.Windows.ResizeMode resizeMode, WindowStyles windowStyle)
         {
-            if (resizeMode != System.Windows.ResizeMode.NoResize)
+            if (resizeMode != System.Windows.ResizeMode.NoResize && resizeMode != System.Windows.ResizeMode.CanMinimize)
             {
-                windowStyle |= WindowStyles.WS_TABSTOP;
-                if (resizeMode != System.Windows.ResizeMode.CanMinimize)
-                    windowStyle |= WindowStyles.WS_THICKFRAME;
+                windowStyle |= WindowStyles.WS_TABSTOP | WindowStyles.WS_THICKFRAME;
             }
             return windowStyle;
         }
