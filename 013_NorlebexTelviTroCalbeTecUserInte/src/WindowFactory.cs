@@ -85,9 +85,9 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface
 
             dpiChangedWindowsMessageHook.Initialize();
 
-            // The hook is disposed when the shell closes; the handler unsubscribes itself so it
-            // runs once.
-            _shellWindow.Closing += (ignored1, ignored2) => _perMonitorWindowScalerFactory.Dispose(dpiChangedWindowsMessageHook);
+            // The hook is disposed once the shell has closed, not while closing, which can be
+            // cancelled; this handler unsubscribes itself so it runs once.
+            _shellWindow.Closed += (ignored1, ignored2) => _perMonitorWindowScalerFactory.Dispose(dpiChangedWindowsMessageHook);
             _shellWindow.SourceInitialized -= OnSourceInitialized;
         }
     }

@@ -49,7 +49,10 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.Eula
             // This range spans the whole document, so loading into it replaces the view's existing
             // content with the RTF.
             TextRange textRange = new TextRange(eulaView.RichTextBox.Document.ContentStart, eulaView.RichTextBox.Document.ContentEnd);
-            textRange.Load(resourceStream.Stream, DataFormats.Rtf);
+            using (var stream = resourceStream.Stream)
+            {
+                textRange.Load(stream, DataFormats.Rtf);
+            }
             // The content is attached only after loading, so the dialog measures its size from the
             // finished text.
             eulaDialogWindow.Content = eulaView;

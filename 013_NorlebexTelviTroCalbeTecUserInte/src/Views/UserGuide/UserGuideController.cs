@@ -51,7 +51,10 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface.Views.UserGuide
             var textRange = new TextRange(view.RichTextBox.Document.ContentStart,view.RichTextBox.Document.ContentEnd);
 
             // Replaces the whole document of the view's rich text box with the RTF content.
-            textRange.Load(resource.Stream, DataFormats.Rtf);
+            using (var stream = resource.Stream)
+            {
+                textRange.Load(stream, DataFormats.Rtf);
+            }
 
             dialogWindow.Content = view;
             dialogWindow.ShowDialog();
