@@ -62,7 +62,8 @@ namespace Norlebex.General.Presentation.ValueConverters.ExpressionConverter
                 {
                     // An unclosed bracket runs out of input and is rejected; an empty one skips
                     // its ']' and is rejected here or by the parse below.
-                    if (++this._index >= this._expression.Length)
+                    this._index++;
+                    if (this.IsAtEnd)
                     {
                         throw new ArgumentException();
                     }
