@@ -1,6 +1,6 @@
 // Stand-in (not product code): a small working dependency injection container with the surface of
-// the older Unity container API that Norlebex.General.IoC (010) is written against. Written from
-// 010's calls; see README.md.
+// the older Unity container API that Norlebex.General.IoC is written against. Written from
+// General.IoC's calls; see README.md.
 using System;
 using System.Collections.Generic;
 using System.Linq;
