@@ -1,6 +1,6 @@
 using System;
 
-// Source copies of the JetBrains code annotations this library uses (as General.Core and 013 keep their own).
+// Source copies of the JetBrains code annotations this library uses (as General.Core and CalbeTec's user interface keep their own).
 namespace JetBrains.Annotations
 {
     /// <summary>
