@@ -161,7 +161,7 @@ namespace Norlebex.TelviTro.Platform.Stubs
 
         #region The simulated device
 
-        // WAPlink framing, as WAPlinkCommandImpl (005) defines it: request [report ID][command][payload],
+        // WAPlink framing, as WAPlinkCommandImpl (Platform.Device.Devices) defines it: request [report ID][command][payload],
         // answer [report ID][command][status][payload]; status 0 is success.
         private const byte GetAccessoryInfo = 0x01, ReadData = 0x02, WriteData = 0x03, Reboot = 0x04, Ping = 0x05, StopSynchro = 0x06, SetShipMode = 0x07;
 
