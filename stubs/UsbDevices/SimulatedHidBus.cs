@@ -1,5 +1,5 @@
 // Stand-in (not product code): a simulated HID bus with simulated Roger devices, for machines
-// without Windows' setupapi/hid/kernel32. NativeMethods (006, Protocols.HID) hands its calls here.
+// without Windows' setupapi/hid/kernel32. NativeMethods (Platform.Device.Interface, Protocols.HID) hands its calls here.
 // The folder named by TELVITRO_SIMULATED_USB holds one file per plugged device (see README.md);
 // adding or removing a file plugs or unplugs it, and what a program writes is kept in the file.
 using System;
@@ -165,7 +165,7 @@ namespace Norlebex.TelviTro.Platform.Stubs
         // answer [report ID][command][status][payload]; status 0 is success.
         private const byte GetAccessoryInfo = 0x01, ReadData = 0x02, WriteData = 0x03, Reboot = 0x04, Ping = 0x05, StopSynchro = 0x06, SetShipMode = 0x07;
 
-        // The Helios bootloader's framing, as HeliosBootloaderCommandsImpl (006) defines it: the same
+        // The Helios bootloader's framing, as HeliosBootloaderCommandsImpl (Platform.Device.Interface) defines it: the same
         // layout with report ID 1. A device rebooted into its bootloader shows bootloader product ID 0100.
         private const byte GetVersion = 0x10, BootloaderReboot = 0x11, ReadChecksum = 0x12, StartDownload = 0x13, DataBlock = 0x14, EndDownload = 0x15;
         private const ushort BootloaderProductId = 0x0100;
