@@ -4,11 +4,7 @@ namespace Norlebex.General.Core.Threading
 
     public class DefaultMutexFactory : INamedMutexFactory
     {
-        /// <summary>
-        /// The method name is part of INamedMutexFactory, so renaming it changes the interface
-        /// contract.
-        /// </summary>
-        public Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew)
+        public Mutex CreateMutex(bool initiallyOwned, string name, out bool createdNew)
         {
             // createdNew is false when a mutex with this name already exists; then initiallyOwned
             // does not grant ownership.

@@ -28,6 +28,6 @@ namespace Norlebex.General.Core.Threading
         /// <exception cref="ArgumentException">
         /// For all other errors.
         ///</exception>
-        Mutex CeateMutex(bool initiallyOwned, string name, [SuppressMessage("Microsoft.Design", "CA1021:AvoidOutParameters", Justification = "Try-Pattern")]out bool createdNew);
+        Mutex CreateMutex(bool initiallyOwned, string name, [SuppressMessage("Microsoft.Design", "CA1021:AvoidOutParameters", Justification = "Try-Pattern")]out bool createdNew);
     }
 }

@@ -21,7 +21,7 @@ namespace Norlebex.General.Core.Threading
         public static bool TryRegisterSingleInstance(string name, out SingleInstance instance)
         {
             bool createdNew;
-            var mutex = new DefaultMutexFactory().CeateMutex(true, name, out createdNew);
+            var mutex = new DefaultMutexFactory().CreateMutex(true, name, out createdNew);
             if (!createdNew)
             {
                 mutex.Dispose();
