@@ -22,6 +22,6 @@ namespace Norlebex.General.Logging.Config
 
         public override object Key => CategoryPattern;
 
-        public LogSeverity? ServiceSeverity => Severity.Length == 0 ? (LogSeverity?)null : (LogSeverity)Enum.Parse(typeof(LogSeverity), Severity, true);
+        public LogSeverity? ServiceSeverity => Severity.Length == 0 ? null : (LogSeverity)Enum.Parse(typeof(LogSeverity), Severity, true);
     }
 }
