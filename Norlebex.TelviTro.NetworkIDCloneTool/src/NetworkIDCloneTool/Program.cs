@@ -252,7 +252,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 													out string[] deviceInfo,
 													out string[] deviceInfoHeader) {
 
-			// Initializeddevice information and header to empty.
+			// Initialize device information and header to empty.
 			string[] infoStrings = new string[totalNbOfItemsToReport];
 			string[] headerStrings = new string[totalNbOfItemsToReport];
 			// Empty strings mark items that readDeviceOnUSB skips when reporting.
@@ -335,11 +335,11 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 
 							#region 4. Device identifier (Unique Id)
 							// Get unique id
-							UInt32 dummyUniqueId = ((WAPlinkBaseDevice)heliosDevice).AccessoryInfo.InternalId;
+							UInt32 uniqueId = heliosDevice.AccessoryInfo.InternalId;
 							// The unique ID comes from accessory info rather than a configuration
 							// read, so it is always filled. readDeviceOnUSB still parses it back
 							// into a uint.
-							infoStrings[UIDItemToReportIdx] = string.Format("{0}", dummyUniqueId);
+							infoStrings[UIDItemToReportIdx] = string.Format("{0}", uniqueId);
 							headerStrings[UIDItemToReportIdx] = "Unique ID: ";
 							#endregion
 
@@ -350,8 +350,8 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 								// Parsed to a uint so a non-numeric value falls into the "?"
 								// placeholder. readDeviceOnUSB then fails to parse "?" and clears
 								// the acquired flag.
-								uint dummyNetworkId = UInt32.Parse(currItem.Value.ToString());
-								infoStrings[netIDItemToReportIdx] = string.Format("{0}", dummyNetworkId);
+								uint networkId = UInt32.Parse(currItem.Value.ToString());
+								infoStrings[netIDItemToReportIdx] = string.Format("{0}", networkId);
 								headerStrings[netIDItemToReportIdx] = "Network ID: ";
 							}
 							catch(Exception) {
@@ -439,7 +439,6 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 
 			// init.
 			bool detectionLoop = true;
-			int tempNbOfDetectedDevices = 0;
 			DeviceInfo[] detectedDevicesOnUSB = new DeviceInfo[] { };
 
             try {
@@ -448,7 +447,6 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
                 // the loop and keep the last scan.
                 for(int nCpt=0; nCpt < MaxDetectionAttempts & detectionLoop; nCpt++) {
 				    detectedDevicesOnUSB = Program.DetectDevicesOnUSB();
-				    tempNbOfDetectedDevices = detectedDevicesOnUSB.Length;
 				    if(detectedDevicesOnUSB.Length > 1) {
 					    detectionLoop = false;
 				    }
@@ -475,7 +473,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
             }
 
 			logPanel.AppendText("\n", false);
-			if(tempNbOfDetectedDevices > 1) {
+			if(detectedDevicesOnUSB.Length > 1) {
 				logPanel.AppendErrorMsg("More than one Roger product is actually plugged on USB.\n", true);
 				logPanel.AppendErrorMsg("Network configuration is empty.\n\n", true);
 				bNetworkIdAcquired = false;
@@ -483,7 +481,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 				return null;
 			}
 
-			if(tempNbOfDetectedDevices <= 0) {
+			if(detectedDevicesOnUSB.Length <= 0) {
 				logPanel.AppendWarningMsg("No Roger product is actually plugged on USB.\n", true);
 				logPanel.AppendErrorMsg("Network configuration is empty.\n\n", true);
 				bNetworkIdAcquired = false;
@@ -607,14 +605,12 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 
 			// Detect everything that is possibly connected on USB.
 			bool detectionLoop = true;
-			int tempNbOfDetectedDevices=0;
 			DeviceInfo[] detectedDevicesOnUSB=new DeviceInfo[]{};
 
             try {
                 // Same detection loop as readDeviceOnUSB: up to 6 scans, 500 ms apart.
                 for(int nCpt=0; nCpt < MaxDetectionAttempts & detectionLoop; nCpt++) {
                     detectedDevicesOnUSB = DetectDevicesOnUSB();
-                    tempNbOfDetectedDevices = detectedDevicesOnUSB.Length;
                     if(detectedDevicesOnUSB.Length > 1) {
                         detectionLoop = false;
                     }
@@ -642,13 +638,13 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool {
 
 			logPanel.AppendText("\n", false);
 			// Check number of attached devices to be one and only one.
-			if(tempNbOfDetectedDevices > 1) {
+			if(detectedDevicesOnUSB.Length > 1) {
 				logPanel.AppendErrorMsg("More than one Roger product is actually plugged on USB.\n", true);
 				logPanel.AppendErrorMsg("Attempt to write network configuration failed.\n\n", true);
 				return false;
 			}
 
-			if(tempNbOfDetectedDevices <= 0) {
+			if(detectedDevicesOnUSB.Length <= 0) {
 				logPanel.AppendWarningMsg("No Roger product is actually plugged on USB.\n", true);
 				logPanel.AppendErrorMsg("Attempt to write network configuration failed.\n\n", true);
 				return false;
