@@ -18,7 +18,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
         /// Stamps every message with the local time, e.g. "240315 14:05:09&gt; " for 15 Mar 2024,
         /// 14:05:09.
         /// </summary>
-        private static string FormattedDataTimeForMsg = "yyMMdd HH:mm:ss> ";
+        private static string FormattedDateTimeForMsg = "yyMMdd HH:mm:ss> ";
         // Built once and shared by every message.
         private static readonly Font fontRegular = new Font("Arial",      9, FontStyle.Regular, GraphicsUnit.Point, 0);
         // Bold is requested both by the font name and by the style flag.
@@ -32,7 +32,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
         {
             if (bAddTimeStamp)
             {
-                string currentTimeStamp = DateTime.Now.ToString(FormattedDataTimeForMsg);
+                string currentTimeStamp = DateTime.Now.ToString(FormattedDateTimeForMsg);
                 // The stamp is written in the box's current colour and font; only the message text
                 // gets the error style.
                 box.AppendText(currentTimeStamp);
@@ -43,7 +43,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
         {
             if (bAddTimeStamp)
             {
-                string currentTimeStamp = DateTime.Now.ToString(FormattedDataTimeForMsg);
+                string currentTimeStamp = DateTime.Now.ToString(FormattedDateTimeForMsg);
                 box.AppendText(currentTimeStamp);
             }
             box.AppendText(text, RichTextBoxExtensions.colorWarning, fontType.regular);
@@ -52,7 +52,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
         {
             if (bAddTimeStamp)
             {
-                string currentTimeStamp = DateTime.Now.ToString(FormattedDataTimeForMsg);
+                string currentTimeStamp = DateTime.Now.ToString(FormattedDateTimeForMsg);
                 box.AppendText(currentTimeStamp);
             }
             box.AppendText(text, RichTextBoxExtensions.colorImportant, fontType.bold);
@@ -62,7 +62,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
         {
             if (bAddTimeStamp)
             {
-                string currentTimeStamp = DateTime.Now.ToString(FormattedDataTimeForMsg);
+                string currentTimeStamp = DateTime.Now.ToString(FormattedDateTimeForMsg);
                 box.AppendText(currentTimeStamp);
             }
             // With no colour given, the text takes whatever selection style the box already has.
@@ -79,7 +79,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
 
             if (bAddTimeStamp)
             {
-                string currentTimeStamp = DateTime.Now.ToString(FormattedDataTimeForMsg);
+                string currentTimeStamp = DateTime.Now.ToString(FormattedDateTimeForMsg);
                 box.AppendText(currentTimeStamp);
             }
 
@@ -105,7 +105,7 @@ namespace Norlebex.TelviTro.NetworkIDCloneTool.UserInterface
 
             if (bAddTimeStamp)
             {
-                string currentTimeStamp = DateTime.Now.ToString(FormattedDataTimeForMsg);
+                string currentTimeStamp = DateTime.Now.ToString(FormattedDateTimeForMsg);
                 box.AppendText(currentTimeStamp);
             }
             box.AppendText(text);
