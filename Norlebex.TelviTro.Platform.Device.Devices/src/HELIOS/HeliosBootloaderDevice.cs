@@ -209,10 +209,10 @@ namespace Norlebex.TelviTro.Platform.Device.Devices.Helios
 		/// retrieve the DLL generation (a unique number in the database) corresponding to the 
 		/// accessory into bootloader mode and the fw version of the firmware update file.
 		/// </summary>
-		/// <param name="targeteFwVersion">firmware version of the update file</param>
+		/// <param name="targetFwVersion">firmware version of the update file</param>
 		/// <param name="deviceType">The accessory type</param>
 		/// <returns>DLL number generation associated to the two parameters provided in inputs</returns>
-		public uint RetrieveDLLGeneration(string targeteFwVersion, ushort deviceType)
+		public uint RetrieveDLLGeneration(string targetFwVersion, ushort deviceType)
 		{
 			HeliosFirmwareInfo firmwareInfo = HeliosBootloaderCommandsImpl.GetVersion(this);
 
@@ -220,7 +220,7 @@ namespace Norlebex.TelviTro.Platform.Device.Devices.Helios
 			// generation".
 			if (firmwareInfo._deviceType > 0)
 			{
-				return GetDLLGenerationFromFirmwareInformation(targeteFwVersion, "heliosHelper_generation", deviceType);
+				return GetDLLGenerationFromFirmwareInformation(targetFwVersion, "heliosHelper_generation", deviceType);
 			}
 			return 0;
 		}
@@ -329,7 +329,7 @@ namespace Norlebex.TelviTro.Platform.Device.Devices.Helios
 		/// <param name="paramDeviceType">device type: 1024->85000</param>
 		/// <param name="paramDeviceUniqueID">device UID build in the factory</param>
 		/// <returns>true if the operation succeed otherwise returns false</returns>
-		public new bool GetVersion(ref byte paramVersion, ref byte paramRevision, ref byte paramMinor_revision, ref uint paramDeviceType, ref uint paramDeviceUniqueID)
+		public bool GetVersion(ref byte paramVersion, ref byte paramRevision, ref byte paramMinor_revision, ref uint paramDeviceType, ref uint paramDeviceUniqueID)
 		{
 			HeliosFirmwareInfo fwInfo = HeliosBootloaderCommandsImpl.GetVersion(this);
 

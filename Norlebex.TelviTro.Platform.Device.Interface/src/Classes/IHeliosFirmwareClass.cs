@@ -7,7 +7,7 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Classes
     /// </summary>
     public interface IHeliosFirmwareClass
     {
-        uint RetrieveDLLGeneration(string targeteFwVersion, ushort deviceType);
+        uint RetrieveDLLGeneration(string targetFwVersion, ushort deviceType);
 
         bool RetrieveFWInfoFromHeliosFile(FileInfo info, uint dllGeneration, ref string imageInfos, ref uint nbOfSteps);
 
