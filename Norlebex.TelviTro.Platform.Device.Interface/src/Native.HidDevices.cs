@@ -128,7 +128,7 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID
       Guid guidClass = HidClassGuid;
 
       // get a set of HID-class device information
-      hidDevInfoData = NativeMethods.SetupDiGetClassDevs(ref guidClass, null, IntPtr.Zero, (uint)(NativeMethods.DIGCF_PRESENT | NativeMethods.DIGCF_DEVICEINTERFACE));
+      hidDevInfoData = NativeMethods.SetupDiGetClassDevs(ref guidClass, null, IntPtr.Zero, NativeMethods.DIGCF_PRESENT | NativeMethods.DIGCF_DEVICEINTERFACE);
 
       // check the handle
       if (!NativeMethods.Is_INVALID_HANDLE_VALUE(hidDevInfoData))
@@ -226,7 +226,7 @@ namespace Norlebex.TelviTro.Platform.Device.Interface.Protocols.HID
       Guid guidClass = HidClassGuid;
 
       // get a set of HID-class device information
-      hidDevInfoData = NativeMethods.SetupDiGetClassDevs(ref guidClass, null, IntPtr.Zero, (uint)(NativeMethods.DIGCF_PRESENT | NativeMethods.DIGCF_DEVICEINTERFACE));
+      hidDevInfoData = NativeMethods.SetupDiGetClassDevs(ref guidClass, null, IntPtr.Zero, NativeMethods.DIGCF_PRESENT | NativeMethods.DIGCF_DEVICEINTERFACE);
 
       // check the handle
       if (!NativeMethods.Is_INVALID_HANDLE_VALUE(hidDevInfoData))
