@@ -154,8 +154,8 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceAndFirmwareSearch
             // The snapshot array avoids changing the collection while it is being enumerated.
             foreach (var removedDevice in detectedDevices.Select(x => x.Device).ToArray().Except(newDevices, device => device.Id))
             {
-                var deviceToRemove = detectedDevices.FindIndex(device => device.Device.Id == removedDevice.Id);
-                detectedDevices.RemoveAt(deviceToRemove);
+                var indexToRemove = detectedDevices.FindIndex(device => device.Device.Id == removedDevice.Id);
+                detectedDevices.RemoveAt(indexToRemove);
                 removedOldDevices = true;
             }
 

@@ -39,7 +39,7 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceAndFirmwareSearch
         {
             if (_subscription == null)
             {
-                _subscription = _deviceDetectionService.DetectDevices(OnDeviceDetectionServicDetectedDevicesChanged);
+                _subscription = _deviceDetectionService.DetectDevices(OnDeviceDetectionServiceDetectedDevicesChanged);
             }
 
             var subscription = new Subscription(this);
@@ -68,7 +68,7 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceAndFirmwareSearch
         /// Runs on the detection thread; device and firmware are cleared first so stale values
         /// never pair with the new state.
         /// </summary>
-        void OnDeviceDetectionServicDetectedDevicesChanged(object sender, EventArgs e)
+        void OnDeviceDetectionServiceDetectedDevicesChanged(object sender, EventArgs e)
         {
             Device = null;
             Firmware = null;

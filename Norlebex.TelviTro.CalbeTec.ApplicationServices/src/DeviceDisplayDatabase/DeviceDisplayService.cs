@@ -39,7 +39,7 @@ namespace Norlebex.TelviTro.CalbeTec.ApplicationServices.DeviceDisplayDatabase
         {
             if (_device.IsNullOrUnsetValue() || _device.DeviceTypeId != _upgradableDevice.Device.Device.Type)
             {
-                _device = _dbDeviceHandler.GetDevice((int)_upgradableDevice.Device.Device.Type);
+                _device = _dbDeviceHandler.GetDevice(_upgradableDevice.Device.Device.Type);
             }
 
             return _device;
