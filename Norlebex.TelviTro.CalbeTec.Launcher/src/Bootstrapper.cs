@@ -103,8 +103,8 @@ namespace Norlebex.TelviTro.CalbeTec.Launcher
             ConfigureWorkflowInfrastructure(container);
             ConfigureTranslationInfrastructure(container);
             ConfigureUiInfrastructure(container);
-            ConfigurePlatfromTasks(container);
-            ConfigurePlatfromUserInterface(container);
+            ConfigurePlatformTasks(container);
+            ConfigurePlatformUserInterface(container);
             ConfigureApplicationServices(container);
             ConfigureUserInterface(container);
         }
@@ -129,7 +129,7 @@ namespace Norlebex.TelviTro.CalbeTec.Launcher
             ServiceInfrastructureHelper.RegisterWorkflowInfrastructure(containerAdapter);
         }
 
-        private void ConfigurePlatfromUserInterface(IDependencyInjectionContainer container)
+        private void ConfigurePlatformUserInterface(IDependencyInjectionContainer container)
         {
             container.RegisterType<Platform.UserInterface.IWindowResourceProvider, UserInterface.WindowResourceProvider>();
             container.RegisterSingleton<Platform.UserInterface.Infrastructure.IContainer, Connectors.Platform.UserInterface.Container>();
@@ -137,7 +137,7 @@ namespace Norlebex.TelviTro.CalbeTec.Launcher
             new Platform.UserInterface.ContainerConfigurator().Configure(new Connectors.Platform.UserInterface.ContainerRegistration(container));
         }
 
-        private static void ConfigurePlatfromTasks(IDependencyInjectionContainer container)
+        private static void ConfigurePlatformTasks(IDependencyInjectionContainer container)
         {
             container.RegisterSingleton<Platform.Tasks.Infrastructure.IContainer, Connectors.Platform.Tasks.Container>();
             new Platform.Tasks.ContainerConfigurator().Configure(new Connectors.Platform.Tasks.ContainerRegistration(container));

@@ -54,11 +54,11 @@ namespace Norlebex.TelviTro.CalbeTec.Launcher
                 // replaces it with a valid one.
                 var applicationSettings = new ApplicationSettings { Language = commandLineResult.Language };
 
-                var application = new Bootstrapper(
+                var bootstrapper = new Bootstrapper(
                     new ContainerFactory(),
                     InfrastructureEnvironment.Load(),
                     applicationSettings, commandLineResult.Theme);
-                application.Run();
+                bootstrapper.Run();
             }
         }
 

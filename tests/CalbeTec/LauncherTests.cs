@@ -53,7 +53,7 @@ namespace Norlebex.Tests.CalbeTec
                         container.RegisterTypeBasedDependencyAttribute<LogServiceNameAttribute>((a, b) => a.ExplicitName);
                         Configure(bootstrapper, "ConfigureLoggingInfrastructure", container, logging);
                         Configure(bootstrapper, "ConfigureWorkflowInfrastructure", container);
-                        Configure(bootstrapper, "ConfigurePlatfromTasks", container);
+                        Configure(bootstrapper, "ConfigurePlatformTasks", container);
                         Configure(bootstrapper, "ConfigureApplicationServices", container);
 
                         container.Resolve<IBackgroundTasksLogService>().Error("logged", new InvalidOperationException("boom"));
