@@ -99,18 +99,18 @@ namespace Norlebex.General.Presentation
         /// Gets the children in the logical tree.
         /// </summary>
         /// <param name="dependencyObject">The dependency object.</param>
-        /// <param name="allChildrenInHierachy">
+        /// <param name="allChildrenInHierarchy">
         /// if set to <c>true</c> all children in the hierarchy are returned, 
         /// not <e>just</e> the direct children.
         /// </param>
         /// <returns>Returns all the dependency object's logical children.</returns>
         private static IEnumerable GetLogicalChildren(
             this DependencyObject dependencyObject,
-            bool allChildrenInHierachy)
+            bool allChildrenInHierarchy)
         {
             // For the direct-children case, the live WPF enumeration is returned instead of a
             // copy.
-            if (!allChildrenInHierachy)
+            if (!allChildrenInHierarchy)
             {
                 return LogicalTreeHelper.GetChildren(dependencyObject);
             }

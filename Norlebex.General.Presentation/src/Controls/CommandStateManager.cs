@@ -87,7 +87,7 @@ namespace Norlebex.General.Presentation.Controls
 		}
 
 		/// <summary>
-		/// Raises CanExecuteChanged event oon the given command host. This method gets called on CommandParameterChanged events.
+		/// Raises CanExecuteChanged event on the given command host. This method gets called on CommandParameterChanged events.
 		/// </summary>
 		/// <param name="sender">The object which triggered the property changed callback.</param>
 		/// <param name="e">The event arguments for the callback.</param>

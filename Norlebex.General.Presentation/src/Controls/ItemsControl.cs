@@ -13,7 +13,7 @@ namespace Norlebex.General.Presentation.Controls
         /// <summary>Identifies the <see cref="AlwaysCreateItemsContainer"/> dependency property.</summary>
         public static readonly DependencyProperty AlwaysCreateItemsContainerProperty =
             DependencyProperty.Register("AlwaysCreateItemsContainer", typeof(bool), typeof(ItemsControl),
-            new FrameworkPropertyMetadata((bool)false));
+            new FrameworkPropertyMetadata(false));
 
         public bool AlwaysCreateItemsContainer
         {

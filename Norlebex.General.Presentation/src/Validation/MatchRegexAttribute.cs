@@ -32,9 +32,9 @@ namespace Norlebex.General.Presentation.Validation
             // The pattern is matched anywhere in the value unless it is anchored, and a new Regex
             // is built on every call.
             var regex = new Regex(this.Pattern);
-            var isValida = regex.IsMatch(stringValue);
+            var isValid = regex.IsMatch(stringValue);
 
-            return !isValida ? Format.Invariant("InvalidCharacters;{0}", name) : null;
+            return !isValid ? Format.Invariant("InvalidCharacters;{0}", name) : null;
         }
     }
 }

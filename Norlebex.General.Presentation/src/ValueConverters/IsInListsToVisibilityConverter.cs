@@ -6,11 +6,11 @@ using System.Windows.Data;
 namespace Norlebex.General.Presentation.ValueConverters
 {
     /// <summary>
-    /// Wraps IsInEeachListToBoolConverter and maps true to Visible and false to Collapsed.
+    /// Wraps IsInEachListToBoolConverter and maps true to Visible and false to Collapsed.
     /// </summary>
     public sealed class IsInListsToVisibilityConverter : ValueConverterMarkupExtensionBase, IMultiValueConverter
     {
-        private readonly IsInEeachListToBoolConverter _isInListsToBoolConverter = new IsInEeachListToBoolConverter();
+        private readonly IsInEachListToBoolConverter _isInListsToBoolConverter = new IsInEachListToBoolConverter();
 
         /// <summary>
         /// Forwards to the wrapped converter, so the inversion happens before the mapping to

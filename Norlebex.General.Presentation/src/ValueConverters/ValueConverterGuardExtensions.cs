@@ -104,7 +104,7 @@ namespace Norlebex.General.Presentation.ValueConverters
         /// <summary>
         /// value must not be null, because GetType is called on it.
         /// </summary>
-        public static void CheckEnum(this object value, Type underlayingType)
+        public static void CheckEnum(this object value, Type underlyingType)
         {
             if (!value.GetType().IsEnum)
             {
@@ -113,7 +113,7 @@ namespace Norlebex.General.Presentation.ValueConverters
 
             // Requires the underlying type to be exactly the given integral type, for example int
             // or uint.
-            Enum.GetUnderlyingType(value.GetType()).CheckIsType(underlayingType);
+            Enum.GetUnderlyingType(value.GetType()).CheckIsType(underlyingType);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Norlebex.General.Presentation.ValueConverters
     /// </summary>
     public abstract class ValueConverterMarkupExtensionBase : MarkupExtension
     {
-        #region Overriden Methods
+        #region Overridden Methods
 
         // Valid for all types of converters
         public override object ProvideValue(IServiceProvider serviceProvider)

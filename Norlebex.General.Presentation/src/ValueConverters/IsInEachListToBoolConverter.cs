@@ -9,7 +9,7 @@ namespace Norlebex.General.Presentation.ValueConverters
     /// <summary>
     /// Returns true when values[0] is contained in every list in values[1..].
     /// </summary>
-    public sealed class IsInEeachListToBoolConverter : InvertibleValueConverterBase, IMultiValueConverter
+    public sealed class IsInEachListToBoolConverter : InvertibleValueConverterBase, IMultiValueConverter
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
