@@ -40,7 +40,7 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface
         {
             if (WindowState == System.Windows.WindowState.Minimized)
             {
-                // WindowState must be set to set to "Normal" before calling Activate();
+                // WindowState must be set to "Normal" before calling Activate();
                 // otherwise the window is brought to front (Activated), but still in Minimized state.
                 WindowState = System.Windows.WindowState.Normal;
             }

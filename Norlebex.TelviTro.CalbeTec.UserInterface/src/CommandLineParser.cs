@@ -49,11 +49,11 @@ namespace Norlebex.TelviTro.CalbeTec.UserInterface
                 return string.Empty;
             }
 
-            var languageParameterIndex = parameters.FindIndex(n => n.Equals(parameterSign, System.StringComparison.CurrentCultureIgnoreCase)) + 1;
+            var parameterValueIndex = parameters.FindIndex(n => n.Equals(parameterSign, System.StringComparison.CurrentCultureIgnoreCase)) + 1;
 
-            var languageParameter = languageParameterIndex < parameters.Length ? parameters[languageParameterIndex] : string.Empty;
+            var parameterValue = parameterValueIndex < parameters.Length ? parameters[parameterValueIndex] : string.Empty;
 
-            return languageParameter.StartsWith("-") ? string.Empty : languageParameter;
+            return parameterValue.StartsWith("-") ? string.Empty : parameterValue;
         }
     }
 
