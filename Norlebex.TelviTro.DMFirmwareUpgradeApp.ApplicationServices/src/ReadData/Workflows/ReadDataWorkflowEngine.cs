@@ -196,10 +196,9 @@ namespace Norlebex.TelviTro.DMFirmwareUpgradeApp.ApplicationServices.ReadData.Wo
         #region CopyAndPrint
 
         /// <summary>
-        /// These are pass-throughs to the tools service's shared commands. The property names are
-        /// misspelled as they stand, so bindings must use the same spelling.
+        /// These are pass-throughs to the tools service's shared commands.
         /// </summary>
-        public ICommand CopyToClipBoardCommad
+        public ICommand CopyToClipBoardCommand
         {
             get
             {
@@ -207,7 +206,7 @@ namespace Norlebex.TelviTro.DMFirmwareUpgradeApp.ApplicationServices.ReadData.Wo
             }
         }
 
-        public ICommand PrintCommad
+        public ICommand PrintCommand
         {
             get
             {
