@@ -98,9 +98,9 @@ namespace Norlebex.TelviTro.Platform.Tasks.Device
         /// </summary>
         private static Firmware ReadHeader(string fileName)
         {
-            var lines = File.ReadLines(fileName).TakeWhile(l => !l.StartsWith("data=")).Where(l => l.Contains('=')).Select(l => l.Split(new[] { '=' }, 2)).GroupBy(l => l[0]).ToDictionary(l => l.Key, l => l.First()[1]);
+            var fields = File.ReadLines(fileName).TakeWhile(l => !l.StartsWith("data=")).Where(l => l.Contains('=')).Select(l => l.Split(new[] { '=' }, 2)).GroupBy(l => l[0]).ToDictionary(l => l.Key, l => l.First()[1]);
             string type, version;
-            if (!lines.TryGetValue("deviceType", out type) || !lines.TryGetValue("version", out version))
+            if (!fields.TryGetValue("deviceType", out type) || !fields.TryGetValue("version", out version))
             {
                 return null;
             }
